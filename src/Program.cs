@@ -20,7 +20,14 @@ namespace SemenProductionPlant {
                 using (var client = new WebClient()) {
                     // Each pass overwrites the same target file, so only the latest download is
                     // kept.
-                    client.DownloadFile(uri.AbsoluteUri, String.Format("{0}/{1}", saveToDirectory, filename));
+                    // A failed pass leaves it in place and is retried on the next pass.
+                    var target = String.Format("{0}/{1}", saveToDirectory, filename);
+                    try {
+                        client.DownloadFile(uri.AbsoluteUri, target + ".part");
+                        File.Move(target + ".part", target, true);
+                    } catch (WebException e) {
+                        Console.WriteLine("Download failed: {0}", e.Message);
+                    }
                 }
 
                 Console.WriteLine("Done. Sleeping for '{0}' minute(s)", checkEveryNthMinute);
